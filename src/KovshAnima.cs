@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class KovshAnima : MonoBehaviour
+{
+    Animator kovshAnim;
+    bool tracked;
+    float startedTime;
+    bool playing;
+    void Start()
+    {
+        kovshAnim = GetComponent<Animator>();
+        playing = false;
+        tracked = false;
+        // Countdown in seconds before "Show" fires. It restarts from 3 on every untrack.
+        startedTime = 3f;
+    }
+    public void KovshTruck()
+    {
+        tracked = true;
+        
+    }
+
+    public void KovshUntrack()
+    {
+        // "Lost" is set even if "Show" never fired, for example when tracking drops within the
+        // first 3 s.
+        kovshAnim.SetTrigger("Lost");
+        tracked = false;
+        playing = false;
+        startedTime = 3f;
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        // Counts down only while tracked and not yet shown, so "Show" fires once per tracking
+        // session.
+        if (tracked&& !playing)
+        {
+            if (startedTime <=0)
+            {
+                kovshAnim.SetTrigger("Show");
+                playing = true;
+            }
+            else
+            {
+                startedTime -= Time.deltaTime;
+            }
+        }
+    }
+}
