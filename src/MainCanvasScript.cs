@@ -92,9 +92,14 @@ public class MainCanvasScript : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Called when the intro slider has hidden: the Start screen gives way to scanning.
+    /// </summary>
     public void FirstScanOpen()
     {
-
+        CloseScreen( Screens.Start );
+        OpenScreen( Screens.Scan );
+        ScanCameraSet( true );
     }
 
 }
