@@ -1,5 +1,6 @@
-// Stand-in for DOTween (DG.Tweening): DOTween.To tweens a float for real; a hidden driver object
-// gives the setter the eased value each frame and the end value exactly at the end.
+// Stand-in for DOTween (DG.Tweening): DOTween.To tweens a float for real; a hidden driver object,
+// outside the scene's hierarchy, gives the setter the eased value each frame and the end value
+// exactly at the end.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,12 +41,7 @@ namespace DG.Tweening
         public static Tweener To( DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration )
         {
             Tweener tween = new Tweener { setter = setter, from = getter(), to = endValue, duration = duration };
-            PlayerLoop.Scoped( () =>
-            {
-                GameObject driver = new GameObject( "[DOTween]" );
-                driver.hideFlags = HideFlags.HideInHierarchy;
-                return driver.AddComponent<TweenDriver>();
-            } ).tweens.Add( tween );
+            PlayerLoop.Scoped( () => new GameObject( "[DOTween]" ).AddComponent<TweenDriver>() ).tweens.Add( tween );
             return tween;
         }
     }

@@ -9,13 +9,10 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None, HideInHierarchy }
-
     public class Object
     {
         string _name;
         public virtual string name { get { return _name; } set { _name = value; } }
-        public HideFlags hideFlags;
 
         public static implicit operator bool( Object o ) { return o != null; }
 
