@@ -121,7 +121,7 @@ public static class Host
             foreach( Transform child in Walk( t.GetChild( i ) ) ) yield return child;
     }
 
-    static GameObject Find( string name )
+    public static GameObject Find( string name )
     {
         Transform found = All().FirstOrDefault( t => t.name == name );
         if( found == null ) throw new ArgumentException( "no object named " + name );
