@@ -23,7 +23,6 @@ public static class Host
 
     public static void Main()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         BlockingCollection<string> input = new BlockingCollection<string>();
         Thread reader = new Thread( () =>
         {

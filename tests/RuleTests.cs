@@ -108,7 +108,7 @@ public class RuleTests : SceneTest
         watcher.centerPageIndex2 = 1.5f;
         watcher.maxPageIndex = 2;
         slider.enabled = false;
-        foreach( float[] pageAndAlpha in new[] { new[] { 0.25f, 0.5f }, new[] { 1f, 1f }, new[] { 1.75f, 0.5f }, new[] { 2f, 0f } } )
+        foreach( float[] pageAndAlpha in new[] { new[] { 0.125f, 0.25f }, new[] { 1f, 1f }, new[] { 1.625f, 0.75f }, new[] { 2f, 0f } } )
         {
             slider.pageIndex = pageAndAlpha[0];
             Do();

@@ -32,7 +32,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject( string name, params Type[] types )
         {
@@ -236,8 +235,6 @@ namespace UnityEngine
             Input.SetTouch( null );
             Application.isEditor = false;
             Application.quitRequested = false;
-            Screen.width = 1080;
-            Screen.height = 1920;
         }
 
         /// <summary>One state object of type T per app start (the Vuforia camera, the tween driver).</summary>

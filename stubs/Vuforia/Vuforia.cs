@@ -69,7 +69,7 @@ namespace Vuforia
         public enum Status { UNKNOWN, NO_POSE, DETECTED, TRACKED, EXTENDED_TRACKED }
 
         public string TrackableName { get; set; }
-        public Status CurrentStatus { get; private set; }
+        Status status;
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
         public void RegisterTrackableEventHandler( ITrackableEventHandler handler ) { handlers.Add( handler ); }
@@ -77,21 +77,21 @@ namespace Vuforia
         /// <summary>The host: the camera sees (TRACKED) or loses (NO_POSE) the marker; ignored while the camera is off.</summary>
         public void SetStatus( Status status )
         {
-            if( CameraDevice.Instance.IsActive() && status != CurrentStatus ) Report( status );
+            if( CameraDevice.Instance.IsActive() && status != this.status ) Report( status );
         }
 
         void Update()
         {
             // Vuforia starting: the first frame reports UNKNOWN -> NO_POSE.
-            if( CurrentStatus == Status.UNKNOWN ) Report( Status.NO_POSE );
+            if( status == Status.UNKNOWN ) Report( Status.NO_POSE );
         }
 
-        void Report( Status status )
+        void Report( Status newStatus )
         {
-            Status previous = CurrentStatus;
-            CurrentStatus = status;
+            Status previous = status;
+            status = newStatus;
             foreach( ITrackableEventHandler handler in handlers.ToArray() )
-                handler.OnTrackableStateChanged( previous, status );
+                handler.OnTrackableStateChanged( previous, newStatus );
         }
     }
 }
