@@ -74,6 +74,7 @@ public class DravezaMover : MonoBehaviour
     public void StopPlay()
     {
         curSeg = 0;
+        transition = 0;
         isPlaying = false;
         isCompleted = false;
         transform.position = startBall.position;

@@ -25,24 +25,28 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void MoverFinishesThePathOnceAndCallsBack()
+    public void MoverRestartsFromTheStartAndFinishesThePathOnceCallingBack()
     {
         DravezaMover ball = Get<DravezaMover>( "Ball" );
         int calls = 0;
         Do();
         ball.comp = () => calls++;
         ball.StartPlay();
-        Do( "wait 7.4" );
+        Do( "wait 1" );
+        ball.StopPlay();
+        Assert.Equal( ball.startBall.position, ball.transform.position );
+        ball.StartPlay();
+        Do();
+        Assert.True( Vector3.Distance( ball.startBall.position, ball.transform.position ) < 0.01f );
+        Do( "wait 7.3" );
         Assert.Equal( 0, calls );
-        Do( "wait 0.2" );
+        Do( "wait 0.3" );
         Assert.Equal( 1, calls );
         Vector3 end = ball.transform.position;
         Assert.True( Vector3.Distance( end, ball.path.points[3].position ) < 0.01f );
         Do( "wait 1" );
         Assert.Equal( 1, calls );
         Assert.Equal( end, ball.transform.position );
-        ball.StopPlay();
-        Assert.Equal( ball.startBall.position, ball.transform.position );
     }
 
     [Fact]
