@@ -139,13 +139,17 @@ public static class Scene
         ballCanvas.AddComponent<AudioSource>();
         kokor.ballCanvas = ballCanvas.AddComponent<BallCanvasInfo>();
 
-        Model( "LabaModel", Marker( "Laba", content, 3 ), Vector3.zero ).AddComponent<LabaAnimation>().gameObject.AddComponent<Animator>();
+        GameObject laba = Model( "LabaModel", Marker( "Laba", content, 3 ), Vector3.zero );
+        laba.AddComponent<Animator>();
+        laba.AddComponent<LabaAnimation>();
         GameObject ufo = Model( "Ufo", Marker( "AlienBlock", content, 4 ), Vector3.zero );
         ufo.AddComponent<Animator>();
         ufo.AddComponent<AudioSource>();
         ufo.AddComponent<UFOAnimScript>();
         GameObject kovsh = Marker( "Kovsh", content, 5 );
-        Model( "KovshModel", kovsh, Vector3.zero ).AddComponent<KovshAnima>().gameObject.AddComponent<Animator>();
+        GameObject kovshModel = Model( "KovshModel", kovsh, Vector3.zero );
+        kovshModel.AddComponent<Animator>();
+        kovshModel.AddComponent<KovshAnima>();
         VideoPlayer kovshVideo = Video( "KovshVideo", kovsh );
 
         // The kick video: the ball flies to a point just below the camera, held there 3 s.

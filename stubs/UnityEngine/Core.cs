@@ -33,15 +33,14 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
-        public GameObject( string name, params Type[] types )
+        /// <summary>A UI object is made with typeof( RectTransform ), which then is its transform.</summary>
+        public GameObject( string name, params Type[] components )
         {
             this.name = name;
-            transform = Array.IndexOf( types, typeof( RectTransform ) ) >= 0 ? new RectTransform() : new Transform();
+            transform = Array.IndexOf( components, typeof( RectTransform ) ) >= 0 ? new RectTransform() : new Transform();
             transform.gameObject = this;
-            components.Add( transform );
+            this.components.Add( transform );
             PlayerLoop.objects.Add( this );
-            foreach( Type t in types )
-                if( t != typeof( RectTransform ) ) AddComponent( t );
         }
 
         public void SetActive( bool value )
@@ -52,11 +51,9 @@ namespace UnityEngine
             if( was != activeInHierarchy ) PlayerLoop.Activate( this, !was );
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent( typeof( T ) ); }
-
-        public Component AddComponent( Type type )
+        public T AddComponent<T>() where T : Component, new()
         {
-            Component c = (Component)Activator.CreateInstance( type );
+            T c = new T();
             c.gameObject = this;
             PlayerLoop.InitSerializedFields( c );
             components.Add( c );
