@@ -71,7 +71,7 @@ public static class Host
             switch( w.Length == 0 ? "" : w[0] )
             {
                 case "": break;
-                case "wait": return (int)Math.Round( float.Parse( w[1], CultureInfo.InvariantCulture ) * 60 );
+                case "wait": return (int)Math.Round( Number( w[1] ) * 60 );
                 case "call": Call( Find( w[1] ), w[2], w.Length > 3 ? string.Join( " ", w.Skip( 3 ) ) : null ); break;
                 case "type": Find( w[1] ).GetComponent<InputField>().text = string.Join( " ", w.Skip( 2 ) ); break;
                 case "select":
