@@ -109,15 +109,7 @@ public static class Host
 
     static IEnumerable<Transform> All()
     {
-        foreach( GameObject root in Scene.roots )
-            foreach( Transform t in Walk( root.transform ) ) yield return t;
-    }
-
-    static IEnumerable<Transform> Walk( Transform t )
-    {
-        yield return t;
-        for( int i = 0; i < t.childCount; i++ )
-            foreach( Transform child in Walk( t.GetChild( i ) ) ) yield return child;
+        return Scene.roots.SelectMany( root => root.GetComponentsInChildren<Transform>( true ) );
     }
 
     public static GameObject Find( string name )
