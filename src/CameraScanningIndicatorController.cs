@@ -9,6 +9,7 @@ public class CameraScanningIndicatorController : MonoBehaviour
     private float _actualAnimatorsSpeed = 1f;
     [SerializeField]
     private float _tatrgetSpeed = 1f;
+    private Tweener speedTween;
 
     public float actualAnimatorsSpeed
     {
@@ -44,7 +45,8 @@ public class CameraScanningIndicatorController : MonoBehaviour
 
                     // Tweens the actual speed to the target over 1 s with OutSine. Each step goes
                     // through the setter, so animators update every frame.
-                    DOTween.To(() => actualAnimatorsSpeed, x => actualAnimatorsSpeed = x, _tatrgetSpeed, 1f).SetEase(Ease.OutSine);
+                    if (speedTween != null) speedTween.Kill();
+                    speedTween = DOTween.To(() => actualAnimatorsSpeed, x => actualAnimatorsSpeed = x, _tatrgetSpeed, 1f).SetEase(Ease.OutSine);
             }
         }
     }
@@ -58,6 +60,11 @@ public class CameraScanningIndicatorController : MonoBehaviour
     private void OnDisable()
     {
         targetSpeed = 1f;
+    }
+
+    private void OnDestroy()
+    {
+        if (speedTween != null) speedTween.Kill();
     }
 
     private void SetAnimatorsSpeed (float x)

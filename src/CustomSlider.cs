@@ -266,7 +266,7 @@ public class CustomSlider : MonoBehaviour {
 		float sum = 0.0f;
 		float integral = 0.0f;
 		for (float cycle = Time.deltaTime / fixedDeltaTime; cycle > 0.0f; cycle -= 1.0f) {
-			integral = (1.0f - integral) * power;
+			integral = (1.0f - sum) * power;
 			// The last, partial step counts only its fraction of a full step.
 			if (1.0f > cycle) {
 				integral *= cycle;
@@ -432,7 +432,7 @@ public class CustomSlider : MonoBehaviour {
 				// A drag below wantSpeedThreshold counts as a hold, and the springs round to the
 				// nearest page.
 				if (Mathf.Abs(currentRightSpeed) > wantSpeedThreshold) {
-					if (deltaPosition < 0.0f) {
+					if (currentRightSpeed > 0.0f) {
 						direction = OVERSWIPE_DIRECTION.WANTS_LEFT;
 					} else {
 						direction = OVERSWIPE_DIRECTION.WANTS_RIGHT;
@@ -487,7 +487,7 @@ public class CustomSlider : MonoBehaviour {
 				}
 				previewRightSpeed = currentRightSpeed;
 				if (Mathf.Abs(currentRightSpeed) > wantSpeedThreshold) {
-					if (deltaPosition.x < 0.0f) {
+					if (currentRightSpeed > 0.0f) {
 						direction = OVERSWIPE_DIRECTION.WANTS_LEFT;
                         useMagnit = false;
 					} else {

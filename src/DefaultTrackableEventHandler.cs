@@ -53,7 +53,9 @@ public class DefaultTrackableEventHandler : MonoBehaviour,
             // Looked up on every call, so a VuforiaTrack must exist in the scene.
             FindObjectOfType<VuforiaTrack>().TruckUpdate(true, mTrackableBehaviour.TrackableName);
         }
-        else if (previousStatus == TrackableBehaviour.Status.TRACKED &&
+        else if ((previousStatus == TrackableBehaviour.Status.DETECTED ||
+                  previousStatus == TrackableBehaviour.Status.TRACKED ||
+                  previousStatus == TrackableBehaviour.Status.EXTENDED_TRACKED) &&
                  newStatus == TrackableBehaviour.Status.NO_POSE)
         {
             Debug.Log("Trackable " + mTrackableBehaviour.TrackableName +

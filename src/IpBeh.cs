@@ -97,6 +97,7 @@ public class IpBeh : MonoBehaviour
             {
                 fioCanvas.GetComponent<FioCanvasScripts>().SendResult( true );
             }
+            ipWWW.Dispose();
         }
         else
         {

@@ -120,5 +120,11 @@ public class LastMember : MonoBehaviour {
         }
     }
 
+    private void OnDestroy()
+    {
+        VuforiaARController.Instance.UnregisterVuforiaStartedCallback( OnVuforiaStarted );
+        VuforiaARController.Instance.UnregisterOnPauseCallback( OnPaused );
+    }
+
 
 }

@@ -40,6 +40,8 @@ public class SmoothTransform : MonoBehaviour
 		{
 			target = transform;
 		}
+		rot = transform.rotation;
+		pos = transform.position;
 	}
 	
 	void FixedUpdate ()

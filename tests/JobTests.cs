@@ -59,6 +59,10 @@ public class JobTests : SceneTest
         Assert.True( Active( "Circles" ) );
         Assert.False( Get<Renderer>( "Robot" ).enabled );
         Assert.Equal( "Наведите камеру на метку", Get<Text>( "BottomRamp" ).text );
+        TrackableBehaviour marker = Get<TrackableBehaviour>( "RoboHand" );
+        marker.SetStatus( TrackableBehaviour.Status.EXTENDED_TRACKED );
+        marker.SetStatus( TrackableBehaviour.Status.NO_POSE );
+        Assert.True( Active( "Circles" ) );
     }
 
     [Fact]

@@ -99,6 +99,7 @@ public class RuleTests : SceneTest
         Assert.Equal( 0f, CustomSlider.getLerpFPSDelta( 0.5f, 1f / 60 ) );
         Assert.Equal( 0.25f, CustomSlider.getLerpFPSDelta( 0.5f, 1f / 120 ), 4 );
         Assert.Equal( 0.125f, CustomSlider.getLerpFPSDelta( 0.5f, 1f / 90 ), 4 );
+        Assert.Equal( 0.4375f, CustomSlider.getLerpFPSDelta( 0.5f, 1f / 240 ), 4 );
     }
 
     [Fact]
@@ -190,6 +191,7 @@ public class RuleTests : SceneTest
         SmoothTransform smooth = Get<SmoothTransform>( "ARCamera" );
         Transform target = Host.Find( "KickTarget" ).transform;
         Vector3 anchor = target.position;
+        Vector3 start = smooth.transform.position;
         smooth.enabled = true;
         Do( "move ARCamera 0.2 1 0" );
         Near( anchor + new Vector3( 0.1f, 0, 0 ), target.position );
@@ -200,7 +202,7 @@ public class RuleTests : SceneTest
         smooth.enabled = true;
         Do();
         Do();
-        Near( anchor * 0.75f, smooth.transform.position );
+        Near( Vector3.Lerp( start, anchor, 0.75f ), smooth.transform.position );
     }
 
     [Fact]

@@ -17,6 +17,7 @@ namespace DG.Tweening
         internal DOSetter<float> setter;
         internal float from, to, duration, elapsed;
         Ease ease;
+        bool killed;
 
         public Tweener SetEase( Ease ease )
         {
@@ -24,9 +25,12 @@ namespace DG.Tweening
             return this;
         }
 
+        public void Kill() { killed = true; }
+
         /// <summary>Advances one frame; true once the end value is set.</summary>
         internal bool Step()
         {
+            if( killed ) return true;
             elapsed += Time.deltaTime;
             bool done = elapsed + 1e-4f >= duration;
             float t = Mathf.Clamp01( elapsed / duration );

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -176,9 +177,10 @@ namespace UnityEngine
     }
 
     /// <summary>Posts the form, urlencoded, in the background; error stays null on a 2xx answer.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
         string failure;
 
@@ -188,7 +190,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    using( HttpResponseMessage answer = await client.PostAsync( url, new FormUrlEncodedContent( form.fields ) ) )
+                    using( HttpResponseMessage answer = await client.PostAsync( url, new FormUrlEncodedContent( form.fields ), cancel.Token ) )
                         if( !answer.IsSuccessStatusCode ) failure = (int)answer.StatusCode + " " + answer.ReasonPhrase;
                 }
                 catch( Exception e )
@@ -201,5 +203,8 @@ namespace UnityEngine
 
         public bool isDone { get { return done; } }
         public string error { get { return done ? failure : null; } }
+
+        /// <summary>Ends a request still in flight.</summary>
+        public void Dispose() { cancel.Cancel(); }
     }
 }

@@ -50,6 +50,8 @@ namespace Vuforia
 
         public void RegisterVuforiaStartedCallback( Action callback ) { started += callback; }
         public void RegisterOnPauseCallback( Action<bool> callback ) { paused += callback; }
+        public void UnregisterVuforiaStartedCallback( Action callback ) { started -= callback; }
+        public void UnregisterOnPauseCallback( Action<bool> callback ) { paused -= callback; }
 
         /// <summary>The host: the app goes to the background (true) or comes back (false).</summary>
         public void SetPaused( bool pause )
