@@ -56,7 +56,6 @@ public class IpBeh : MonoBehaviour
             Debug.Log( "Секретка" );
             fioCanvas.gameObject.SetActive( true );
             CameraDevice.Instance.Stop();
-            FioCanvasScripts fioScript = fioCanvas.GetComponent<FioCanvasScripts>();
         }
     }
 
@@ -64,7 +63,6 @@ public class IpBeh : MonoBehaviour
     {
         fioCanvas.gameObject.SetActive( true );
         CameraDevice.Instance.Stop();
-        FioCanvasScripts fioScript = fioCanvas.GetComponent<FioCanvasScripts>();
     }
 
     public void SendData( string fio, string email )
