@@ -80,11 +80,10 @@ public class LastMember : MonoBehaviour {
 	{
 		// The button alpha dips to 0 midway between pages and is 1 at both ends. For page 1:
 		// current 0 gives 1, 0.25 gives 0.5, 0.5 gives 0.
-		float currentVal = (float)pageIndex - (float)cstSLD.pageIndex;
+		float currentVal = pageIndex - cstSLD.pageIndex;
 		if( currentVal >= 0 && currentVal <= 1f )
 		{
-			float val = Mathf.Lerp( 0f, 1f, Mathf.Abs( (float)pageIndex - ((float)cstSLD.pageIndex + 0.5f) ) * 2f );
-			buttontGroup.alpha = val;
+			buttontGroup.alpha = Mathf.Lerp( 0f, 1f, Mathf.Abs( pageIndex - (cstSLD.pageIndex + 0.5f) ) * 2f );
 		}
 	}
 
