@@ -24,7 +24,7 @@ public class NewKokorBall : MonoBehaviour
         dravezaAudio.mute = true;
         kokorVid = GetComponent<VideoPlayer>();
         // The mover calls CompletedPath when its path finishes.
-        mover.comp = new DravezaMover.CompletedProc(CompletedPath);
+        mover.comp = CompletedPath;
     }
 
     void Update()
