@@ -118,12 +118,12 @@ public class CustomSlider : MonoBehaviour {
 	/// <summary>
 	/// 		Здесь храниться последняя координата пальца на экране для расчета скорости перелистывания.
 	/// </summary>
-	private Vector2 previewPosition = Vector2.zero;
+	private Vector2 previousPosition = Vector2.zero;
 	/// <summary>
 	/// 		Здесь храниться последняя расчитанная скорость для обработки случае, когда пользователь изменил скорость быстро и потребовалось
 	/// "приокруглить" ее.
 	/// </summary>
-	private float previewRightSpeed = 0.0f;
+	private float previousRightSpeed = 0.0f;
 	/// <summary>
 	/// 		"Флаг" - может ли перетягивание влево первой страницы закрыть слайдер.
 	/// </summary>
@@ -408,9 +408,9 @@ public class CustomSlider : MonoBehaviour {
 						return;
 					}
 					inputWasDetectedPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-					previewPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+					previousPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 					inputWasDetectedPage = pageIndex;
-					previewRightSpeed = 0.0f;
+					previousRightSpeed = 0.0f;
 				}
 				inputWasDetected = true;
 				useMagnit = false;
@@ -420,15 +420,15 @@ public class CustomSlider : MonoBehaviour {
 				pageIndex = inputWasDetectedPage + deltaPosition / Screen.width;
 				// Speed is the per-frame screen fraction times 60, which is pages per second
 				// assuming 60 fps.
-				float nextRightSpeed = (Input.mousePosition.x - previewPosition.x) * 60f / Screen.width;
+				float nextRightSpeed = (Input.mousePosition.x - previousPosition.x) * 60f / Screen.width;
 				// Speed that is accelerating in the same direction is taken as is. Anything else
 				// is smoothed, so a brief stall does not cancel a fling.
-				if ((Mathf.Abs(nextRightSpeed) > Mathf.Abs(previewRightSpeed)) && ((nextRightSpeed * previewRightSpeed) > 0.0f)) {
+				if ((Mathf.Abs(nextRightSpeed) > Mathf.Abs(previousRightSpeed)) && ((nextRightSpeed * previousRightSpeed) > 0.0f)) {
 					currentRightSpeed = nextRightSpeed;
 				} else {
                     currentRightSpeed = Mathf.Lerp(currentRightSpeed, nextRightSpeed, showSpeed + CustomSlider.getLerpFPSDelta(showSpeed));
 				}
-				previewRightSpeed = currentRightSpeed;
+				previousRightSpeed = currentRightSpeed;
 				// A drag below wantSpeedThreshold counts as a hold, and the springs round to the
 				// nearest page.
 				if (Mathf.Abs(currentRightSpeed) > wantSpeedThreshold) {
@@ -440,7 +440,7 @@ public class CustomSlider : MonoBehaviour {
 				} else {
 					direction = OVERSWIPE_DIRECTION.WANTS_HOLD;
 				}
-				previewPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+				previousPosition = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 			} else {
 				if (true == inputWasDetected) {
 					inputWasDetected = false;
@@ -470,22 +470,22 @@ public class CustomSlider : MonoBehaviour {
 						return;
 					}
 					inputWasDetectedPosition = touch.position;
-					previewPosition = touch.position;
+					previousPosition = touch.position;
 					inputWasDetectedPage = pageIndex;
-					previewRightSpeed = 0.0f;
+					previousRightSpeed = 0.0f;
 				}
 				inputWasDetected = true;
 				Vector2 deltaPosition = inputWasDetectedPosition - touch.position;
 				// Same mapping as the editor branch. A touch drag does not cancel the magnet until
 				// the speed threshold is crossed.
 				pageIndex = inputWasDetectedPage + deltaPosition.x / Screen.width;
-				float nextRightSpeed = (touch.position.x - previewPosition.x) * 60f / Screen.width;
-				if ((Mathf.Abs(nextRightSpeed) > Mathf.Abs(previewRightSpeed)) && ((nextRightSpeed * previewRightSpeed) > 0.0f)) {
+				float nextRightSpeed = (touch.position.x - previousPosition.x) * 60f / Screen.width;
+				if ((Mathf.Abs(nextRightSpeed) > Mathf.Abs(previousRightSpeed)) && ((nextRightSpeed * previousRightSpeed) > 0.0f)) {
 					currentRightSpeed = nextRightSpeed;
 				} else {
 					currentRightSpeed = Mathf.Lerp(currentRightSpeed, nextRightSpeed, showSpeed + CustomSlider.getLerpFPSDelta(showSpeed));
 				}
-				previewRightSpeed = currentRightSpeed;
+				previousRightSpeed = currentRightSpeed;
 				if (Mathf.Abs(currentRightSpeed) > wantSpeedThreshold) {
 					if (currentRightSpeed > 0.0f) {
 						direction = OVERSWIPE_DIRECTION.WANTS_LEFT;
@@ -497,7 +497,7 @@ public class CustomSlider : MonoBehaviour {
 				} else {
 					direction = OVERSWIPE_DIRECTION.WANTS_HOLD;
 				}
-				previewPosition = touch.position;
+				previousPosition = touch.position;
 			} else {
 				if (true == inputWasDetected) {
 					inputWasDetected = false;
