@@ -124,19 +124,19 @@ public class SmoothTransform : MonoBehaviour
 		
 		// This is where the target would be if it had stayed fixed relative to the camera since
 		// the last frame.
-		Vector3 _targetPositionInCameraSpace = _camera.TransformPoint( targetPositionInCameraSpace );
-		Quaternion _targetRotationInCameraSpace = _camera.rotation * targetRotationInCameraSpace;
+		Vector3 targetPositionFollowingCamera = _camera.TransformPoint( targetPositionInCameraSpace );
+		Quaternion targetRotationFollowingCamera = _camera.rotation * targetRotationInCameraSpace;
 
 		if( position )
 		{
 			// Here smoothness 0 follows the camera fully and 1 holds the anchored world pose. The
 			// anchor is not updated per frame.
-			_target.position = Vector3.Lerp( _targetPositionInCameraSpace, targetGlobalAnchorPosition, smoothness );
+			_target.position = Vector3.Lerp( targetPositionFollowingCamera, targetGlobalAnchorPosition, smoothness );
 		}
 
 		if( rotation )
 		{
-			_target.rotation = Quaternion.Slerp( _targetRotationInCameraSpace, targetGlobalAnchorRotation, smoothness );
+			_target.rotation = Quaternion.Slerp( targetRotationFollowingCamera, targetGlobalAnchorRotation, smoothness );
 		}
         
 		// The camera-relative pose is stored after moving, so the next frame starts from here.
