@@ -25,8 +25,8 @@ public class RoboHandIK : MonoBehaviour {
         {
             // This measures the angle between the marker's down axis and the camera's view
             // direction.
-            float yaw = Vector3.Angle( -RobotMarker.transform.up, cam.forward );
-            if( yaw > 20f || Vector3.Distance( GetComponent<FABRIK>().solver.target.transform.position, transform.position ) > Vector3.Distance( transform.position, inMarker.transform.position ) || Vector3.Distance( GetComponent<FABRIK>().solver.target.transform.position, transform.position ) < Vector3.Distance( transform.position, outMarker.transform.position ) )
+            float viewAngle = Vector3.Angle( -RobotMarker.transform.up, cam.forward );
+            if( viewAngle > 20f || Vector3.Distance( GetComponent<FABRIK>().solver.target.transform.position, transform.position ) > Vector3.Distance( transform.position, inMarker.transform.position ) || Vector3.Distance( GetComponent<FABRIK>().solver.target.transform.position, transform.position ) < Vector3.Distance( transform.position, outMarker.transform.position ) )
             {
                 Debug.Log( "Зашел!" );
                 // The weight fades out at twice the rate it fades in, so the arm lets go faster
