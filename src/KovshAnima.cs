@@ -4,7 +4,7 @@ public class KovshAnima : MonoBehaviour
 {
     Animator kovshAnim;
     bool tracked;
-    float startedTime;
+    float timeToShow;
     bool playing;
     void Start()
     {
@@ -12,7 +12,7 @@ public class KovshAnima : MonoBehaviour
         playing = false;
         tracked = false;
         // Countdown in seconds before "Show" fires. It restarts from 3 on every untrack.
-        startedTime = 3f;
+        timeToShow = 3f;
     }
     public void KovshTruck()
     {
@@ -27,7 +27,7 @@ public class KovshAnima : MonoBehaviour
         kovshAnim.SetTrigger("Lost");
         tracked = false;
         playing = false;
-        startedTime = 3f;
+        timeToShow = 3f;
     }
     // Update is called once per frame
     void Update()
@@ -36,14 +36,14 @@ public class KovshAnima : MonoBehaviour
         // session.
         if (tracked&& !playing)
         {
-            if (startedTime <=0)
+            if (timeToShow <=0)
             {
                 kovshAnim.SetTrigger("Show");
                 playing = true;
             }
             else
             {
-                startedTime -= Time.deltaTime;
+                timeToShow -= Time.deltaTime;
             }
         }
     }
