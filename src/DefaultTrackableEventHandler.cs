@@ -51,7 +51,7 @@ public class DefaultTrackableEventHandler : MonoBehaviour,
                       " found");
             OnTrackingFound();
             // Looked up on every call, so a VuforiaTrack must exist in the scene.
-            FindObjectOfType<VuforiaTrack>().TruckUpdate(true, mTrackableBehaviour.TrackableName);
+            FindObjectOfType<VuforiaTrack>().TrackUpdate(true, mTrackableBehaviour.TrackableName);
         }
         else if ((previousStatus == TrackableBehaviour.Status.DETECTED ||
                   previousStatus == TrackableBehaviour.Status.TRACKED ||
@@ -61,7 +61,7 @@ public class DefaultTrackableEventHandler : MonoBehaviour,
             Debug.Log("Trackable " + mTrackableBehaviour.TrackableName +
                       " lost");
             OnTrackingLost();
-            FindObjectOfType<VuforiaTrack>().TruckUpdate(false, mTrackableBehaviour.TrackableName);
+            FindObjectOfType<VuforiaTrack>().TrackUpdate(false, mTrackableBehaviour.TrackableName);
         }
         else
         {

@@ -14,7 +14,7 @@ public class KovshAnima : MonoBehaviour
         // Countdown in seconds before "Show" fires. It restarts from 3 on every untrack.
         timeToShow = 3f;
     }
-    public void KovshTruck()
+    public void KovshTrack()
     {
         tracked = true;
         

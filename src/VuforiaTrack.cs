@@ -33,7 +33,7 @@ public class VuforiaTrack : MonoBehaviour
     /// Called by DefaultTrackableEventHandler. The bottom text is refreshed after mark is updated,
     /// so it reflects this event.
     /// </summary>
-    public void TruckUpdate(bool found, string name)
+    public void TrackUpdate(bool found, string name)
     {
         if (found)
         {
@@ -80,7 +80,7 @@ public class VuforiaTrack : MonoBehaviour
                 break;
             case "Kovsh":
                 mark = Markers.Kovsh;
-                kovsh.KovshTruck();
+                kovsh.KovshTrack();
                 Videos[2].Play();
                 Videos[2].GetComponent<Animator>().SetTrigger("Detected");
                 break;
