@@ -6,12 +6,12 @@ using UnityEngine.EventSystems;
 /// Hides the placeholder while the field is selected. FieldFocusLost shows it again.
 /// </summary>
 public class EditFieldPref : MonoBehaviour, ISelectHandler {
-    InputField curr;
+    InputField inputField;
     public Text placeH;//placeholder
     public Text txt;
     // Use this for initialization
     void Start() {
-        curr = GetComponent<InputField>();
+        inputField = GetComponent<InputField>();
     }
 
     public void OnSelect(BaseEventData eventData) {
